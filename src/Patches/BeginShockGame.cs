@@ -13,9 +13,9 @@ namespace Metal_Gear_Sneaking_Theme.Patches
         [HarmonyPostfix]
         public static void StopSneakingTheme()
         {
-            if (SneakingThemeBase.audioSource.isPlaying)
+            if (SneakingThemeBase.musicSource.isPlaying)
             {
-                SneakingThemeBase.audioSource.Stop();
+                SneakingThemeBase.musicSource.Stop();
             }
         }
     }

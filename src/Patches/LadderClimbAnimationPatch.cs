@@ -9,11 +9,11 @@ namespace Metal_Gear_Sneaking_Theme.Patches
         [HarmonyPostfix]
         public static void StopSneakingTheme()
         {
-            if(SneakingThemeBase.audioSource.isPlaying)
+            if(SneakingThemeBase.musicSource.isPlaying)
             {
                 // Only stops playback; the clip stays assigned, so later code can restart it with
                 // Play.
-                SneakingThemeBase.audioSource.Stop();
+                SneakingThemeBase.musicSource.Stop();
             }
         }
     }
