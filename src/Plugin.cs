@@ -8,8 +8,8 @@ using UnityEngine;
 namespace Metal_Gear_Sneaking_Theme
 {
     /// <summary>
-    /// Classifies an animator state by its full path hash: the three listed hashes count as not
-    /// sneaking, every other state counts as sneaking.
+    /// Classifies an animator state by its full path hash: the three listed hashes are the crouching
+    /// states, for which it returns false; every other state returns true.
     /// </summary>
     class CheckAnimation
     {

@@ -99,9 +99,9 @@ namespace Metal_Gear_Sneaking_Theme.Patches
             {
                 counter = 0;
                 spectating = playerScript;
-                // A state outside the three listed hashes starts the theme at once when watching
-                // switches; otherwise a playing theme stops.
-                if (CheckAnimation.checkAnimation(playerScript.playerBodyAnimator.GetCurrentAnimatorStateInfo(0).fullPathHash) && !SneakingThemeBase.musicSource.isPlaying)
+                // A crouching state (one of the three listed hashes) starts the theme at once when
+                // watching switches; otherwise a playing theme stops.
+                if (!CheckAnimation.checkAnimation(playerScript.playerBodyAnimator.GetCurrentAnimatorStateInfo(0).fullPathHash) && !SneakingThemeBase.musicSource.isPlaying)
                 {
                     SneakingThemeBase.musicSource.Play();
                 }
