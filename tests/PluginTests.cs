@@ -146,13 +146,13 @@ public class PluginTests
         host.Handle("anim Otacon -483816927");
         host.Handle("spectate Otacon");
         host.Handle("anim Otacon 5");
-        Frames("Otacon", 6);
+        host.Handle("frame 6");
         host.Handle("anim Otacon 1917280335");
-        Frames("Otacon", 1);
+        host.Handle("frame");
         host.Handle("anim Otacon 5");
-        Frames("Otacon", 6);
+        host.Handle("frame 6");
         Assert.True(MusicPlaying);
-        Frames("Otacon", 1);
+        host.Handle("frame");
         Assert.False(MusicPlaying);
     }
 
@@ -182,14 +182,5 @@ public class PluginTests
         host.Handle("crouch Otacon");
         host.Handle("kill Otacon");
         Assert.True(DeathPlaying);
-    }
-
-    // Update on the watched teammate alone, once a frame.
-    private void Frames(string name, int count)
-    {
-        for (; count > 0; count--)
-        {
-            host.Player(name).Update();
-        }
     }
 }

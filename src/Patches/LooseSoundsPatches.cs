@@ -16,8 +16,8 @@ class UpdatePatch
             SneakingThemeBase.musicSource.Stop();
         }
 
-        // The rest runs only while a teammate is being watched, on every frame of this Update.
-        if (SpectatingPatch.spectating)
+        // The rest runs only in the watched teammate's own Update, so once a frame.
+        if (SpectatingPatch.spectating == __instance)
         {
             if (SpectatingPatch.spectating.isPlayerDead)
             {
