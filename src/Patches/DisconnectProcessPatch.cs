@@ -7,7 +7,7 @@ namespace Metal_Gear_Sneaking_Theme.Patches
     internal class DisconnectProcessPatch
     {
         /// <summary>
-        /// Postfix runs after DisconnectProcess completes; the shared audioSource must still be
+        /// Postfix runs after DisconnectProcess completes; the shared musicSource must still be
         /// non-null here or this throws.
         /// </summary>
         [HarmonyPostfix]
