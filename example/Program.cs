@@ -39,7 +39,7 @@ public class Host
     }
 
     // Made on first mention.
-    public PlayerControllerB Player(string name)
+    private PlayerControllerB Player(string name)
     {
         PlayerControllerB player = startOfRound.allPlayerScripts.Find(known => known.playerUsername == name);
         if (player == null)
